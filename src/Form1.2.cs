@@ -6,7 +6,6 @@ using System.Text;
 using Gdk;
 using Gtk;
 
-using NIST_Extract_NET;
 
 namespace nist_demo
 {

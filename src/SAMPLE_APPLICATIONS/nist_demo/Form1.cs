@@ -11,7 +11,6 @@ namespace nist_demo
 		private static void ReadAndExportButton_Click(object sender, EventArgs e)
 		{
 			string filename;
-			int x, y;
 			CreateAndInsertButton.Sensitive = false;
 			ReadAndModifyButton.Sensitive = false;
 			ReadAndExportButton.Sensitive = false;
