@@ -1,8 +1,12 @@
 /* Stand-in for libNIST_library_linux_x86_64.so, the maker's native ANSI/NIST-ITL file library, which
  * can't be had. A small working replacement written from the demo's callers (src/Form1.cs and the
  * handlers) and the public traditional encoding (../shared/nist-fields.md): one transaction in memory,
- * read from a file or memory and written back, its records and fields read, set and deleted.
+ * read from a file or memory and written back, its records and fields read, set and deleted, binary
+ * fields put in from files and decoded into pictures (JPEG and PNG by gdk-pixbuf, JPEG 2000 by
+ * openjpeg, uncompressed gray as it is; WSQ is not decoded: its pictures are 0 by 0).
  * Only the functions that the handlers call. RegisterNIST always refuses. */
+#include <gdk-pixbuf/gdk-pixbuf.h>
+#include <openjpeg.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -433,3 +437,184 @@ long RegisterNIST(void)
 	return -1;
 }
 
+/* The compression code that the data's leading bytes tell: 0 none, 1 WSQ, 2 JPEG, 4 JPEG 2000, 6 PNG. */
+static int compression_of(const unsigned char *d, size_t n)
+{
+	if (n >= 2 && d[0] == 0xFF && d[1] == 0xA0) return 1;
+	if (n >= 2 && d[0] == 0xFF && d[1] == 0xD8) return 2;
+	if (n >= 8 && !memcmp(d, "\0\0\0\x0CjP  ", 8)) return 4;
+	if (n >= 4 && !memcmp(d, "\x89PNG", 4)) return 6;
+	return 0;
+}
+
+/* Puts a picture into 8-bit RGB planes: all red, then all green, then all blue. */
+static void planes(unsigned char **out, long w, long h, int c, int x, int y, int v)
+{
+	(*out)[c * w * h + y * w + x] = (unsigned char)v;
+}
+
+static int decode_pixbuf(const unsigned char *d, size_t n, long *w, long *h, unsigned char **out)
+{
+	GdkPixbufLoader *loader = gdk_pixbuf_loader_new();
+	int ok = gdk_pixbuf_loader_write(loader, d, n, NULL) & gdk_pixbuf_loader_close(loader, NULL);
+	GdkPixbuf *pb = ok ? gdk_pixbuf_loader_get_pixbuf(loader) : NULL;
+	if (pb) {
+		*w = gdk_pixbuf_get_width(pb);
+		*h = gdk_pixbuf_get_height(pb);
+		int nc = gdk_pixbuf_get_n_channels(pb), stride = gdk_pixbuf_get_rowstride(pb);
+		const guchar *px = gdk_pixbuf_get_pixels(pb);
+		if (out) *out = realloc(*out, *w * *h * 3);
+		for (int y = 0; out && y < *h; y++)
+			for (int x = 0; x < *w; x++)
+				for (int c = 0; c < 3; c++) planes(out, *w, *h, c, x, y, px[y * stride + x * nc + c]);
+	}
+	g_object_unref(loader);
+	return pb != NULL;
+}
+
+typedef struct { const unsigned char *d; size_t n, at; } memory;
+
+static OPJ_SIZE_T mem_read(void *buf, OPJ_SIZE_T k, void *user)
+{
+	memory *m = user;
+	if (m->at >= m->n) return (OPJ_SIZE_T)-1;
+	if (k > m->n - m->at) k = m->n - m->at;
+	memcpy(buf, m->d + m->at, k);
+	m->at += k;
+	return k;
+}
+
+static OPJ_OFF_T mem_skip(OPJ_OFF_T k, void *user)
+{
+	memory *m = user;
+	if (k > (OPJ_OFF_T)(m->n - m->at)) k = m->n - m->at;
+	if (k < -(OPJ_OFF_T)m->at) k = -(OPJ_OFF_T)m->at;
+	m->at += k;
+	return k;
+}
+
+static OPJ_BOOL mem_seek(OPJ_OFF_T k, void *user)
+{
+	memory *m = user;
+	if (k < 0 || (size_t)k > m->n) return OPJ_FALSE;
+	m->at = k;
+	return OPJ_TRUE;
+}
+
+static int decode_jp2(const unsigned char *d, size_t n, long *w, long *h, unsigned char **out)
+{
+	memory m = {d, n, 0};
+	opj_dparameters_t params;
+	opj_image_t *im = NULL;
+	opj_codec_t *codec = opj_create_decompress(OPJ_CODEC_JP2);
+	opj_set_default_decoder_parameters(&params);
+	opj_setup_decoder(codec, &params);
+	opj_stream_t *s = opj_stream_default_create(OPJ_TRUE);
+	opj_stream_set_user_data(s, &m, NULL);
+	opj_stream_set_user_data_length(s, n);
+	opj_stream_set_read_function(s, mem_read);
+	opj_stream_set_skip_function(s, mem_skip);
+	opj_stream_set_seek_function(s, mem_seek);
+	int ok = opj_read_header(s, codec, &im) && opj_decode(codec, s, im) && opj_end_decompress(codec, s);
+	if (ok) {
+		opj_image_comp_t *comp = im->comps;
+		int rgb = im->numcomps >= 3 && comp[1].w == comp[0].w && comp[2].w == comp[0].w && comp[1].h == comp[0].h && comp[2].h == comp[0].h;
+		*w = comp[0].w;
+		*h = comp[0].h;
+		if (out) *out = realloc(*out, *w * *h * 3);
+		for (int c = 0; out && c < 3; c++) {
+			opj_image_comp_t *from = &comp[rgb ? c : 0];
+			int shift = from->prec > 8 ? from->prec - 8 : 0, offset = from->sgnd ? 1 << (from->prec - 1) : 0;
+			for (long i = 0; i < *w * *h; i++) planes(out, *w, *h, c, i % *w, i / *w, (from->data[i] + offset) >> shift);
+		}
+	}
+	if (im) opj_image_destroy(im);
+	opj_stream_destroy(s);
+	opj_destroy_codec(codec);
+	return ok;
+}
+
+/* Decodes JPEG, PNG and JPEG 2000 pictures; out may be NULL to learn only the size. */
+static int decode(const unsigned char *d, size_t n, long *w, long *h, unsigned char **out)
+{
+	switch (compression_of(d, n)) {
+	case 2: case 6: return decode_pixbuf(d, n, w, h, out);
+	case 4: return decode_jp2(d, n, w, h, out);
+	}
+	return 0;
+}
+
+/* Reads a file into the record's binary data. idc -1 makes a new record with the next IDC; an
+ * existing record keeps its other fields; an IDC not held yet makes a new record with that IDC.
+ * Sets the compression (GCA for types 4 and 7, CGA for 10 and 13 to 16) and, where the picture
+ * decodes, HLL and VLL. Returns the IDC, or -1 with nothing added if the file can't be read. */
+long InsertRecordBinaryFieldFromFile(long type, long idc, const unsigned char *filename)
+{
+	static const char *const CGA[] = {"NONE", "WSQ20", "JPEGB", "JPEGL", "JP2", "JP2L", "PNG"};
+	FILE *fp = fopen(cstr(filename), "rb");
+	if (!fp) return -1;
+	fseek(fp, 0, SEEK_END);
+	long size = ftell(fp), w, h;
+	unsigned char *bytes = malloc(size > 0 ? size : 1);
+	rewind(fp);
+	int ok = size >= 0 && fread(bytes, 1, size, fp) == (size_t)size;
+	fclose(fp);
+	record *r = !ok ? NULL : idc == -1 ? NULL : find(type, idc);
+	if (ok && !r) r = add(type, idc == -1 ? next_idc() : idc);
+	if (r) {
+		int code = compression_of(bytes, size);
+		set(r, DATA, bytes, size);
+		if (type == 4 || type == 7) set_long(r, field_key(type, -1, "GCA"), code);
+		if (type == 10 || (type >= 13 && type <= 16)) set(r, 11, CGA[code], strlen(CGA[code]));
+		if (decode(bytes, size, &w, &h, NULL) && field_key(type, -1, "HLL") > 0) {
+			set_long(r, field_key(type, -1, "HLL"), w);
+			set_long(r, field_key(type, -1, "VLL"), h);
+		}
+	}
+	free(bytes);
+	return r ? idc_of(r) : -1;
+}
+
+const unsigned char *ReadRecordBinaryField(long type, long idc)
+{
+	record *r = find(type, idc);
+	field *data = r ? get(r, DATA) : NULL;
+	return data ? data->val : NULL;
+}
+
+long ReadSizeOfRecordBinaryField(long type, long idc)
+{
+	record *r = find(type, idc);
+	field *data = r ? get(r, DATA) : NULL;
+	return data ? (long)data->len : 0;
+}
+
+/* The record's picture as 8-bit RGB planes (width*height*3 bytes, all red, then green, then blue),
+ * kept until the next call. Uncompressed data (GCA or CGA 0 or NONE, Type-8 SRT 0) is 8-bit gray,
+ * HLL by VLL. With no picture, 0 by 0 and still a pointer that is not null. Returns 0 if decoded. */
+int CreateImageFromRecordBinaryField(long type, long idc, int64_t *width, int64_t *height, unsigned char **pixels)
+{
+	static unsigned char *image;
+	long w = 0, h = 0;
+	int ok = 0;
+	record *r = find(type, idc);
+	field *data = r ? get(r, DATA) : NULL;
+	free(image);
+	image = malloc(1);
+	if (data) {
+		long key = field_key(type, -1, type == 8 ? "SRT" : type == 4 || type == 7 ? "GCA" : "CGA");
+		field *code = key > 0 ? get(r, key) : NULL;
+		if (code && (!strcmp((char *)code->val, "0") || !strcmp((char *)code->val, "NONE"))) {
+			w = get_long(r, field_key(type, -1, "HLL"));
+			h = get_long(r, field_key(type, -1, "VLL"));
+			ok = w > 0 && h > 0 && (size_t)(w * h) <= data->len;
+			if (ok) image = realloc(image, w * h * 3);
+			for (int c = 0; ok && c < 3; c++) memcpy(image + c * w * h, data->val, w * h);
+		} else
+			ok = decode(data->val, data->len, &w, &h, &image);
+	}
+	*width = ok ? w : 0;
+	*height = ok ? h : 0;
+	*pixels = image;
+	return ok ? 0 : -1;
+}

@@ -54,6 +54,54 @@ namespace nist_demo.Tests
 				Marshal.PtrToStringAnsi(Form1.ReadRecordExportedTxtFields(14, idc)));
 		}
 
+		// A picture of 2 by 1 pixels, red then blue, saved in that format.
+		static string Picture(string name, string format)
+		{
+			new Gdk.Pixbuf(new byte[] { 255, 0, 0, 0, 0, 255 }, false, 8, 2, 1, 6).Save(Output(name), format);
+			return Output(name);
+		}
+
+		[Fact]
+		public void A_binary_field_replaces_a_records_data_or_makes_a_record_with_its_own_or_the_next_IDC()
+		{
+			string png = Picture("two.png", "png"), jpeg = Picture("two.jpg", "jpeg");
+			Form1.CreateNewNISTFile();
+			Assert.Equal(0, Form1.InsertRecordBinaryFieldFromFile(10, -1, Text(jpeg)));
+			Form1.InsertRecordTxtField(10, 0, -1, Text("IMT"), Text("SCAR"));
+			Assert.Equal("JPEGB", Field(10, 0, -1, "CGA"));
+			Assert.Equal(0, Form1.InsertRecordBinaryFieldFromFile(10, 0, Text(png)));
+			Assert.Equal(7, Form1.InsertRecordBinaryFieldFromFile(7, 7, Text(jpeg)));
+			Assert.Equal(8, Form1.InsertRecordBinaryFieldFromFile(10, -1, Text(png)));
+			Assert.Equal(-1, Form1.InsertRecordBinaryFieldFromFile(10, -1, Text(Output("no such file"))));
+
+			Assert.Equal(2, Form1.ReadNumberOfRecords(10));
+			Assert.Equal("SCAR", Field(10, 0, -1, "IMT"));
+			Assert.Equal("PNG", Field(10, 0, -1, "CGA"));
+			Assert.Equal(new FileInfo(png).Length, Form1.ReadSizeOfRecordBinaryField(10, 0));
+			Assert.Equal("2", Field(7, 7, -1, "HLL"));
+			Assert.Equal("1", Field(7, 7, -1, "VLL"));
+			Assert.Equal("2", Field(7, 7, -1, "GCA"));
+		}
+
+		[Fact]
+		public void A_picture_comes_as_red_then_green_then_blue_planes_and_uncompressed_data_as_gray()
+		{
+			string gray = Output("gray.bin");
+			File.WriteAllBytes(gray, new byte[] { 10, 200 });
+			Form1.CreateNewNISTFile();
+			long png = Form1.InsertRecordBinaryFieldFromFile(10, -1, Text(Picture("two.png", "png")));
+			long raw = Form1.InsertRecordBinaryFieldFromFile(8, -1, Text(gray));
+			Form1.InsertRecordTxtField(8, raw, -1, Text("HLL"), Text("2"));
+			Form1.InsertRecordTxtField(8, raw, -1, Text("VLL"), Text("1"));
+
+			Form1.pCreateImageFromRecordBinaryField(10, png, out long width, out long height, out byte[] pixels);
+			Assert.Equal((2, 1), (width, height));
+			Assert.Equal(new byte[] { 255, 0, 0, 0, 0, 255 }, pixels);
+			Form1.pCreateImageFromRecordBinaryField(8, raw, out width, out height, out pixels);
+			Assert.Equal((2, 1), (width, height));
+			Assert.Equal(new byte[] { 10, 200, 10, 200, 10, 200 }, pixels);
+		}
+
 		[Fact]
 		public void A_file_that_is_not_NIST_leaves_no_records()
 		{
