@@ -1,24 +1,13 @@
 using System.IO;
 using System.Runtime.InteropServices;
 using Xunit;
+using static nist_demo.Tests.Gui;
 
 namespace nist_demo.Tests
 {
 	// The rules of the NIST library that the jobs rest on, called as the handlers call them.
 	public class LibraryTests
 	{
-		static byte[] Text(string text) => Form1.utf8.GetBytes(text);
-
-		static string Field(long type, long idc, long number, string name) =>
-			Marshal.PtrToStringAnsi(Form1.ReadRecordTxtField(type, idc, number, Text(name)));
-
-		static string Output(string name)
-		{
-			string directory = Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "output");
-			Directory.CreateDirectory(directory);
-			return Path.Combine(directory, name);
-		}
-
 		[Fact]
 		public void New_records_take_one_more_than_the_highest_IDC_and_CNT_follows_inserts_and_deletes()
 		{
@@ -100,6 +89,14 @@ namespace nist_demo.Tests
 			Form1.pCreateImageFromRecordBinaryField(8, raw, out width, out height, out pixels);
 			Assert.Equal((2, 1), (width, height));
 			Assert.Equal(new byte[] { 10, 200, 10, 200, 10, 200 }, pixels);
+		}
+
+		[Fact]
+		public void A_file_read_and_written_again_unchanged_gives_the_same_bytes()
+		{
+			Assert.Equal(0, Form1.ReadNISTFromFile(Text(Input("sample.nist"))));
+			Assert.Equal(0, Form1.WriteNISTToFile(Text(Output("again.nist"))));
+			Assert.Equal(File.ReadAllBytes(Input("sample.nist")), File.ReadAllBytes(Output("again.nist")));
 		}
 
 		[Fact]
