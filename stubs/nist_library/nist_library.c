@@ -177,6 +177,15 @@ static void clear(void)
 	nrecs = 0;
 }
 
+static size_t header_size(long type)
+{
+	char item[16];
+	long size;
+	size_t n = 0;
+	for (int pos = 1; entry(BINARY[type], pos, item, &size); pos++) n += size;
+	return n;
+}
+
 static size_t digits(long v)
 {
 	char text[32];
@@ -187,13 +196,10 @@ static size_t digits(long v)
  * binary record's fixed header and data. */
 static size_t rec_len(record *r)
 {
-	char item[16];
-	long size;
 	size_t n = 0;
 	if (is_binary(r->type)) {
-		for (int pos = 1; entry(BINARY[r->type], pos, item, &size); pos++) n += size;
 		field *data = get(r, DATA);
-		return n + (data ? data->len : 0);
+		return header_size(r->type) + (data ? data->len : 0);
 	}
 	for (int i = 0; i < r->nf; i++)
 		n += digits(r->type) + 1 + (r->f[i].key < 100 ? 3 : digits(r->f[i].key)) + 1 + r->f[i].len + 1;
@@ -266,8 +272,7 @@ static int parse_binary(long type, const unsigned char *p, size_t n, size_t *at)
 {
 	char item[16];
 	long size;
-	size_t header = 0, len = n - *at < 4 ? 0 : (size_t)p[*at] << 24 | p[*at + 1] << 16 | p[*at + 2] << 8 | p[*at + 3];
-	for (int pos = 1; entry(BINARY[type], pos, item, &size); pos++) header += size;
+	size_t header = header_size(type), len = n - *at < 4 ? 0 : (size_t)p[*at] << 24 | p[*at + 1] << 16 | p[*at + 2] << 8 | p[*at + 3];
 	if (len < header || len > n - *at) return -1;
 	record *r = append(type);
 	const unsigned char *q = p + *at;
@@ -301,6 +306,23 @@ static long parse(const unsigned char *bytes, size_t n)
 	return ok ? 0 : -1;
 }
 
+/* A whole file's bytes, or NULL if it can't be read. */
+static unsigned char *read_file(const unsigned char *filename, long *size)
+{
+	FILE *fp = fopen(cstr(filename), "rb");
+	if (!fp) return NULL;
+	fseek(fp, 0, SEEK_END);
+	*size = ftell(fp);
+	unsigned char *bytes = malloc(*size > 0 ? *size : 1);
+	rewind(fp);
+	if (*size < 0 || fread(bytes, 1, *size, fp) != (size_t)*size) {
+		free(bytes);
+		bytes = NULL;
+	}
+	fclose(fp);
+	return bytes;
+}
+
 long CreateNewNISTFile(void)
 {
 	clear();
@@ -317,14 +339,9 @@ long ReadNISTFromMemory(const unsigned char *bytes, long size)
 
 long ReadNISTFromFile(const unsigned char *filename)
 {
-	FILE *fp = fopen(cstr(filename), "rb");
-	if (!fp) return -1;
-	fseek(fp, 0, SEEK_END);
-	long size = ftell(fp);
-	unsigned char *bytes = malloc(size > 0 ? size : 1);
-	rewind(fp);
-	long result = fread(bytes, 1, size, fp) == (size_t)size ? parse(bytes, size) : -1;
-	fclose(fp);
+	long size;
+	unsigned char *bytes = read_file(filename, &size);
+	long result = bytes ? parse(bytes, size) : -1;
 	free(bytes);
 	return result;
 }
@@ -551,41 +568,38 @@ static int decode(const unsigned char *d, size_t n, long *w, long *h, unsigned c
 long InsertRecordBinaryFieldFromFile(long type, long idc, const unsigned char *filename)
 {
 	static const char *const CGA[] = {"NONE", "WSQ20", "JPEGB", "JPEGL", "JP2", "JP2L", "PNG"};
-	FILE *fp = fopen(cstr(filename), "rb");
-	if (!fp) return -1;
-	fseek(fp, 0, SEEK_END);
-	long size = ftell(fp), w, h;
-	unsigned char *bytes = malloc(size > 0 ? size : 1);
-	rewind(fp);
-	int ok = size >= 0 && fread(bytes, 1, size, fp) == (size_t)size;
-	fclose(fp);
-	record *r = !ok ? NULL : idc == -1 ? NULL : find(type, idc);
-	if (ok && !r) r = add(type, idc == -1 ? next_idc() : idc);
-	if (r) {
-		int code = compression_of(bytes, size);
-		set(r, DATA, bytes, size);
-		if (type == 4 || type == 7) set_long(r, field_key(type, -1, "GCA"), code);
-		if (type == 10 || (type >= 13 && type <= 16)) set(r, 11, CGA[code], strlen(CGA[code]));
-		if (decode(bytes, size, &w, &h, NULL) && field_key(type, -1, "HLL") > 0) {
-			set_long(r, field_key(type, -1, "HLL"), w);
-			set_long(r, field_key(type, -1, "VLL"), h);
-		}
+	long size, w, h;
+	unsigned char *bytes = read_file(filename, &size);
+	if (!bytes) return -1;
+	record *r = idc == -1 ? NULL : find(type, idc);
+	if (!r) r = add(type, idc == -1 ? next_idc() : idc);
+	int code = compression_of(bytes, size);
+	set(r, DATA, bytes, size);
+	if (type == 4 || type == 7) set_long(r, field_key(type, -1, "GCA"), code);
+	if (type == 10 || (type >= 13 && type <= 16)) set(r, 11, CGA[code], strlen(CGA[code]));
+	if (decode(bytes, size, &w, &h, NULL) && field_key(type, -1, "HLL") > 0) {
+		set_long(r, field_key(type, -1, "HLL"), w);
+		set_long(r, field_key(type, -1, "VLL"), h);
 	}
 	free(bytes);
-	return r ? idc_of(r) : -1;
+	return idc_of(r);
+}
+
+static field *data_of(long type, long idc)
+{
+	record *r = find(type, idc);
+	return r ? get(r, DATA) : NULL;
 }
 
 const unsigned char *ReadRecordBinaryField(long type, long idc)
 {
-	record *r = find(type, idc);
-	field *data = r ? get(r, DATA) : NULL;
+	field *data = data_of(type, idc);
 	return data ? data->val : NULL;
 }
 
 long ReadSizeOfRecordBinaryField(long type, long idc)
 {
-	record *r = find(type, idc);
-	field *data = r ? get(r, DATA) : NULL;
+	field *data = data_of(type, idc);
 	return data ? (long)data->len : 0;
 }
 
@@ -598,7 +612,7 @@ int CreateImageFromRecordBinaryField(long type, long idc, int64_t *width, int64_
 	long w = 0, h = 0;
 	int ok = 0;
 	record *r = find(type, idc);
-	field *data = r ? get(r, DATA) : NULL;
+	field *data = data_of(type, idc);
 	free(image);
 	image = malloc(1);
 	if (data) {
