@@ -612,7 +612,7 @@ int CreateImageFromRecordBinaryField(long type, long idc, int64_t *width, int64_
 	long w = 0, h = 0;
 	int ok = 0;
 	record *r = find(type, idc);
-	field *data = data_of(type, idc);
+	field *data = r ? get(r, DATA) : NULL;
 	free(image);
 	image = malloc(1);
 	if (data) {
