@@ -119,11 +119,11 @@ namespace nist_demo
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(2, idc, 2, utf8.GetBytes("")));
                     output_message += "\nType-2 (" + idc.ToString() + ") record Image designation character (IDC) = " + nist_txt_field;
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(2, idc, 30, utf8.GetBytes("")));
-                    output_message += "\nType-2 (" + idc.ToString() + ") record Image designation character (IDC) = " + nist_txt_field;
+                    output_message += "\nType-2 (" + idc.ToString() + ") record User-defined field (2.030) = " + nist_txt_field;
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(2, idc, 31, utf8.GetBytes("")));
-                    output_message += "\nType-2 (" + idc.ToString() + ") record Image designation character (IDC) = " + nist_txt_field;
+                    output_message += "\nType-2 (" + idc.ToString() + ") record User-defined field (2.031) = " + nist_txt_field;
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(2, idc, 32, utf8.GetBytes("")));
-                    output_message += "\nType-2 (" + idc.ToString() + ") record Image designation character (IDC) = " + nist_txt_field;
+                    output_message += "\nType-2 (" + idc.ToString() + ") record User-defined field (2.032) = " + nist_txt_field;
                     message_box_dialog = new MessageDialog(win, DialogFlags.DestroyWithParent, MessageType.Info, ButtonsType.Ok, output_message);
                     message_box_dialog.Run();
                     message_box_dialog.Destroy();
@@ -410,7 +410,7 @@ namespace nist_demo
                     output_message = "Type-9 (" + idc.ToString() + ") record Logical record length (LEN) = " + nist_txt_field;
 
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(9, idc, -1, utf8.GetBytes("IDC")));
-                    output_message += "\nType-2 record Image designation character (IDC) = ";
+                    output_message += "\nType-9 record Image designation character (IDC) = ";
                     output_message += nist_txt_field;
 
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(9, idc, -1, utf8.GetBytes("IMP")));
@@ -692,11 +692,11 @@ namespace nist_demo
                     output_message = "Type-13 (" + idc.ToString() + ") record Logical record length (LEN) = " + nist_txt_field;
 
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(13, idc, -1, utf8.GetBytes("IDC")));
-                    output_message += "\nType-13 record Logical record length (IDC) = ";
+                    output_message += "\nType-13 record Image designation character (IDC) = ";
                     output_message += nist_txt_field;
 
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(13, idc, -1, utf8.GetBytes("IMP")));
-                    output_message += "\nType-13 record Logical record length (IMP) = ";
+                    output_message += "\nType-13 record Impression type (IMP) = ";
                     output_message += nist_txt_field;
 
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(13, idc, -1, utf8.GetBytes("SRC")));

@@ -78,11 +78,24 @@ namespace nist_demo.Tests
 			var messages = Click("ReadSingleFieldButton", Input("sample.nist"));
 			Assert.Contains("Type-1 record Type of transaction (TOT) = IMG", messages[0]);
 			Assert.Contains("Type-4 number of records = 14", messages);
+			Assert.Contains(messages, message => message.Contains("Type-2 (0) record User-defined field (2.030) = James Clerk"));
 			Assert.Contains(messages, message => message.Contains("Type-7 (18) record Horizontal line length (HLL) = 44"));
 			Assert.Contains(messages, message => message.Contains("Type-8 (21) record Size of binary field = 500000"));
 			Assert.Equal(9, messages.Count(message => message.EndsWith(Shown)));
 			Assert.DoesNotContain(messages, message => message.Contains("Exception"));
 			Assert.Equal((76, 96), (Form1.pixbuf.Width, Form1.pixbuf.Height));
+		}
+
+		[Fact]
+		public void Read_Single_Field_labels_Type9_and_Type13_fields_as_their_own()
+		{
+			Form1.CreateNewNISTFile();
+			Form1.InsertRecordTxtField(9, -1, -1, Text("IMP"), Text("0"));
+			Form1.InsertRecordTxtField(13, Form1.InsertRecordBinaryFieldFromFile(13, -1, Text(Input("type10_01.jpg"))), -1, Text("IMP"), Text("4"));
+			Form1.WriteNISTToFile(Text(Output("labels.nist")));
+			var messages = Click("ReadSingleFieldButton", Output("labels.nist"));
+			Assert.Contains(messages, message => message.Contains("\nType-9 record Image designation character (IDC) = 0\n"));
+			Assert.Contains(messages, message => message.Contains("\nType-13 record Image designation character (IDC) = 1\nType-13 record Impression type (IMP) = 4\n"));
 		}
 
 		[Fact]
