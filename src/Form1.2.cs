@@ -22,7 +22,7 @@ namespace nist_demo
 
             ResponseType response = (ResponseType)ofd.Run();
 
-            if (response == ResponseType.Accept)
+            if (response == ResponseType.Accept && ofd.Filename != null)
             {
                 input_filename = ofd.Filename;
                 ofd.Hide();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Gtk;
@@ -9,7 +10,8 @@ namespace nist_demo.Tests
 {
 	// Drives the program as a user would: starts Form1.Main, does one thing in its window,
 	// reads each message box and answers it with Ok, and has the file chooser open the file given
-	// (Open is answered once the chooser holds the file, and again until it takes it) or cancels it.
+	// (Open is answered once the chooser holds the file, and again until it takes it) or cancels it;
+	// for "" it asks to open with no file chosen, as Enter after typing in its Recently Used view does.
 	static class Gui
 	{
 		// The folders beside nist_demo.exe that the handlers read and write.
@@ -44,6 +46,7 @@ namespace nist_demo.Tests
 					else if (window is FileChooserDialog chooser)
 					{
 						if (file == null) chooser.Respond(ResponseType.Cancel);
+						else if (file == "") GLib.Signal.Emit(chooser.VBox.Children.OfType<FileChooserWidget>().Single(), "response-requested");
 						else if (chooser.Filename == file) chooser.Respond(ResponseType.Accept);
 						else chooser.SetFilename(file);
 					}

@@ -99,6 +99,13 @@ namespace nist_demo.Tests
 		}
 
 		[Fact]
+		public void Read_Single_Field_and_Read_and_Export_take_Open_with_no_file_chosen_as_Cancel()
+		{
+			Assert.Empty(Click("ReadSingleFieldButton", ""));
+			Assert.Empty(Click("ReadAndExportButton", ""));
+		}
+
+		[Fact]
 		public void Delete_Single_Field_writes_sample_of_deletion_with_only_Type1()
 		{
 			Assert.Equal(Output("sample_of_deletion.nist"), Click("DeleteSingleFieldButton")[0]);
