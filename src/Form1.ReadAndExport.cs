@@ -17,7 +17,7 @@ namespace nist_demo
 			ReadSingleFieldButton.Sensitive = false;
 			DeleteSingleFieldButton.Sensitive = false;
 			RegisterButton.Sensitive = false;
-			if(ofd.Run() == -3 && ofd.Filename != null)
+			if((ResponseType)ofd.Run() == ResponseType.Accept && ofd.Filename != null)
 			{
 				input_filename = ofd.Filename;
 				ofd.Hide();
