@@ -181,7 +181,7 @@ namespace nist_demo
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(4, idc, -1, utf8.GetBytes("GCA")));
                     output_message += "\nType-4 (" + idc.ToString() + ") record Grayscale compression algorithm (GCA) = " + nist_txt_field;
 
-                    nist_int_field = (int)ReadSizeOfRecordBinaryField(4, idc);
+                    nist_int_field = ReadSizeOfRecordBinaryField(4, idc);
                     output_message += "\nType-4 (" + idc.ToString() + ") record Size of binary field = " + nist_int_field.ToString();
 
                     pCreateImageFromRecordBinaryField(4, idc, out image_width_64, out image_height_64, out image_pixel_data_original);
@@ -267,7 +267,7 @@ namespace nist_demo
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(7, idc, -1, utf8.GetBytes("GCA")));
                     output_message += "\nType-7 (" + idc.ToString() + ") record Gray-scale compression algorithm (GCA) = " + nist_txt_field;
 
-                    nist_int_field = (int)ReadSizeOfRecordBinaryField(7, idc);
+                    nist_int_field = ReadSizeOfRecordBinaryField(7, idc);
                     output_message += "\nType-7 (" + idc.ToString() + ") record Size of binary field = " + nist_int_field.ToString();
 
                     pCreateImageFromRecordBinaryField(7, idc, out image_width_64, out image_height_64, out image_pixel_data_original);
@@ -347,7 +347,7 @@ namespace nist_demo
                     nist_txt_field = Marshal.PtrToStringAnsi(ReadRecordTxtField(8, idc, -1, utf8.GetBytes("VLL")));
                     output_message += "\nType-8 (" + idc.ToString() + ") record Vertical line length (VLL) = " + nist_txt_field;
 
-                    nist_int_field = (int)ReadSizeOfRecordBinaryField(8, idc);
+                    nist_int_field = ReadSizeOfRecordBinaryField(8, idc);
                     output_message += "\nType-8 (" + idc.ToString() + ") record Size of binary field = " + nist_int_field.ToString();
 
                     pCreateImageFromRecordBinaryField(8, idc, out image_width_64, out image_height_64, out image_pixel_data_original);
