@@ -217,11 +217,11 @@ public partial class Form1
 		while(Application.EventsPending())
 			Application.RunIteration();
 		
-		Gtk.Adjustment v_adjustment = scrolled_window.Hadjustment;
-		v_adjustment.Value = (v_adjustment.Upper - v_adjustment.PageSize)/2;
-
-		Gtk.Adjustment h_adjustment = scrolled_window.Vadjustment;
+		Gtk.Adjustment h_adjustment = scrolled_window.Hadjustment;
 		h_adjustment.Value = (h_adjustment.Upper - h_adjustment.PageSize)/2;
+
+		Gtk.Adjustment v_adjustment = scrolled_window.Vadjustment;
+		v_adjustment.Value = (v_adjustment.Upper - v_adjustment.PageSize)/2;
 
 		while(Application.EventsPending())
 			Application.RunIteration();
