@@ -1,11 +1,7 @@
 using System;
-using System.Text;
 
 using Gtk; 			// dll needed to be used for GTK GUI
-using Gdk;
 using System.Reflection;
-using System.Security.Permissions;
-using System.IO.Compression;
 using System.IO;
 
 
