@@ -10,7 +10,6 @@ namespace nist_demo
 	{
 		private static void ReadAndExportButton_Click(object sender, EventArgs e)
 		{
-			string filename;
 			CreateAndInsertButton.Sensitive = false;
 			ReadAndModifyButton.Sensitive = false;
 			ReadAndExportButton.Sensitive = false;
