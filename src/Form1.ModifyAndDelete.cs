@@ -92,7 +92,7 @@ namespace nist_demo
                 
 				idc_current = InsertRecordBinaryFieldFromFile(10, 23, utf8.GetBytes(filename));
                 
-				InsertRecordTxtField(10, idc_current, -1, utf8.GetBytes("IMT"), utf8.GetBytes("SCAR"));
+				InsertRecordTxtField(10, idc_current, -1, utf8.GetBytes("IMT"), utf8.GetBytes("FACE"));
                 InsertRecordTxtField(10, idc_current, -1, utf8.GetBytes("SRC"), utf8.GetBytes("Ixvifen"));
                 InsertRecordTxtField(10, idc_current, -1, utf8.GetBytes("PHD"), utf8.GetBytes("20091217"));
                 InsertRecordTxtField(10, idc_current, -1, utf8.GetBytes("SLC"), utf8.GetBytes("1"));

@@ -37,7 +37,7 @@ namespace nist_demo.Tests
 			Assert.Equal("John Doe", Field(2, 0, 30, ""));
 			Assert.Equal("Berlin, Germany", Field(2, 0, 32, ""));
 			Assert.Equal("6", Field(4, 7, -1, "FGP1"));
-			Assert.Equal("SCAR", Field(10, 23, -1, "IMT"));
+			Assert.Equal("FACE", Field(10, 23, -1, "IMT"));
 			Assert.Equal("60", Field(10, 23, -1, "HLL"));
 			Assert.Equal("0", Field(14, 27, -1, "IMP"));
 			Assert.Equal(14, Form1.ReadNumberOfRecords(4));
